@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using Agilent.B1500.CommandInterface.ServiceInterface;
 using Agilent.B1500.Library;
 using Agilent.B1500.Library.ServiceInterface;
-using Agilent.B1500.Nls;
 using Agilent.B1500.Scripting;
 using Agilent.B1500.Scripting.Program;
 using Agilent.B1500.Scripting.Program.ServiceInterface;
