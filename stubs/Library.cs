@@ -7,8 +7,6 @@ namespace Agilent.B1500.Library.ServiceInterface{
 	/// <summary>Properties of a function module</summary>
 	[Flags]
 	public enum ModuleProperties{
-		/// <summary>No property</summary>
-		None                 = 0,
 		/// <summary>Not a standard component of the host</summary>
 		NonStandardComponent = 1
 	}
