@@ -237,6 +237,7 @@ namespace Agilent.B1500.CommandInterface{
 			if(process != null){
 				process.Close();
 			}
+			this.option.Dispose();
 		}
 
 		/// <summary>Write all lines in the input paramters</summary>

@@ -20,7 +20,7 @@ namespace Agilent.B1500.CommandInterface {
 
 					if (vectors == null) {
 						// The first row fixes the column count; a row of another width throws
-						// ArgumentException, which Create does not catch.
+						// ArgumentException, for which Create returns null.
 						vectors = new List<double>[fields.Length];
 						for(var i=0; i<vectors.Length;++i) {
 							vectors[i] = new List<double>();
@@ -45,7 +45,7 @@ namespace Agilent.B1500.CommandInterface {
 					}
 				}
 
-				datum = new double[vectors.Length][];
+				datum = new double[vectors == null ? 0 : vectors.Length][];
 				for (var i = 0; i < datum.Length; ++i) {
 					datum[i] = vectors[i].ToArray();
 				}
@@ -66,6 +66,8 @@ namespace Agilent.B1500.CommandInterface {
 				return new CsvReader(text);
 			}
 			catch (NonCsvException) {
+			}
+			catch (ArgumentException) {
 			}
 			return null;
 		}

@@ -28,6 +28,8 @@ namespace Agilent.B1500.CommandInterface.Tests{
 		[Fact]
 		public void CsvReaderNeedsAHeaderAndGivesNaNForEmptyOrBadFields(){
 			Assert.Null(CsvReader.Create("1,2\n3,4"));
+			Assert.Null(CsvReader.Create("CSV\n1,2\n3"));
+			Assert.Empty(CsvReader.Create("CSV\n").Datum);
 			double[][] datum = CsvReader.Create("\nData csv\n1, ,x\n2,3,4\n").Datum;
 			Assert.Equal(new[]{ 1.0, 2.0 }, datum[0]);
 			Assert.Equal(new[]{ double.NaN, 3.0 }, datum[1]);
