@@ -196,7 +196,7 @@ namespace Agilent.B1500.CommandInterface{
 		public void Stop(){
 			if(this.process != null && this.process.HasExited == false){
 				try{
-					this.option.RequsetAbort();
+					this.option.RequestAbort();
 					int wait = 50;
 					int total = this.option.Timeout;
 					// The loop always waits the whole option timeout in 50 ms steps even if the

@@ -10,7 +10,7 @@ namespace Agilent.B1500.CommandInterface
 		/// <summary>
 		/// Defines timeout specification.
 		/// </summary>
-		public class TimeoutTraists
+		public class TimeoutTraits
 		{
 			/// <summary>
 			/// minimum time out value.
@@ -24,7 +24,7 @@ namespace Agilent.B1500.CommandInterface
 		}
 
 		private string terminationEventName = string.Empty;
-		private int timeout = ConfigOption.TimeoutTraists.DefaultValue;
+		private int timeout = ConfigOption.TimeoutTraits.DefaultValue;
 
 		/// <summary>
 		/// Gets or sets terminating event name. <c>string.Empty</c> is the default value, which represents using process name as the default string.
@@ -37,7 +37,7 @@ namespace Agilent.B1500.CommandInterface
 		}
 
 		/// <summary>
-		/// Gets or sets Timeout according to math.Max(<see cref="TimeoutTraists.MinValue"></see> , value from script/config file).
+		/// Gets or sets Timeout according to math.Max(<see cref="TimeoutTraits.MinValue"></see> , value from script/config file).
 		/// </summary>
 		public int Timeout
 		{
@@ -47,7 +47,7 @@ namespace Agilent.B1500.CommandInterface
 		}
 
 		private static int Clip( int timeout ){
-			return Math.Max( ConfigOption.TimeoutTraists.MinValue , timeout );
+			return Math.Max( ConfigOption.TimeoutTraits.MinValue , timeout );
 		}
 	}
 }

@@ -15,6 +15,6 @@ namespace Agilent.B1500.CommandInterface
 		/// <summary>
 		/// Sets the abort signal. The method is called from the daemon process which is not blocked. Thus being call-backed by the daemon process;
 		/// </summary>
-		void RequsetAbort();
+		void RequestAbort();
 	}
 }

@@ -18,7 +18,7 @@ namespace Agilent.B1500.CommandInterface
 		/// <summary>
 		/// Do nothing.
 		/// </summary>
-		public void RequsetAbort()
+		public void RequestAbort()
 		{
 		}
 

@@ -36,7 +36,7 @@ namespace Agilent.B1500.CommandInterface
 			if( string.Empty == exeFileName ) throw new ArgumentException();
 
 			option   = ReadConfigFile( exeFileName );
-			// Named event: another process that opens the same name shares it, so RequsetAbort in
+			// Named event: another process that opens the same name shares it, so RequestAbort in
 			// one process signals all waiters.
 			aborting = new EventWaitHandle( false , EventResetMode.ManualReset , option.TerminationEvent );
 			// If a process already created the event in the signalled state, this clears it so a
@@ -63,7 +63,7 @@ namespace Agilent.B1500.CommandInterface
 		/// <summary>
 		/// Signals the termination event
 		/// </summary>
-		public void RequsetAbort()
+		public void RequestAbort()
 		{
 			aborting.Set();
 		}
@@ -99,7 +99,7 @@ namespace Agilent.B1500.CommandInterface
 				string timeoutString = ele.GetAttribute( TimeoutNameAttr , string.Empty ) ;
 				// int.Parse throws on non-numeric text; the setter then clamps values below 1 up
 				// to 1.
-				option.Timeout = ( timeoutString != string.Empty ) ? int.Parse( timeoutString ) : ConfigOption.TimeoutTraists.DefaultValue;
+				option.Timeout = ( timeoutString != string.Empty ) ? int.Parse( timeoutString ) : ConfigOption.TimeoutTraits.DefaultValue;
 				return option;
 			}
 			// Only the first matching element is read; a file without it is rejected.

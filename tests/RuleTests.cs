@@ -48,7 +48,7 @@ namespace Agilent.B1500.CommandInterface.Tests{
 			using(StaCommandExecutionOption option = new StaCommandExecutionOption(file))
 			using(EventWaitHandle termination = EventWaitHandle.OpenExisting(Path.GetFileName(file))){
 				Assert.Equal(2000, option.Timeout);
-				option.RequsetAbort();
+				option.RequestAbort();
 				Assert.True(termination.WaitOne(0));
 			}
 
