@@ -363,11 +363,11 @@ namespace Agilent.B1500.CommandInterface{
 				string stderr = result.Stderr;
 				// Each output is written only if its variable expression names a changeable
 				// variable; failures are silently ignored.
-				setValueToPool(variable.ExitCodeOutput,    (double)result.ExitCode);
+				setValueToPool(variable.ExitCodeOutput,    result.ExitCode);
 				setValueToPool(variable.StdoutOutput,      stdout);
 				setValueToPool(variable.StderrOutput,      stderr);
-				setValueToPool(variable.StdoutLengthOutput, (double)stdout.Length);
-				setValueToPool(variable.StderrLengthOutput, (double)stderr.Length);
+				setValueToPool(variable.StdoutLengthOutput, stdout.Length);
+				setValueToPool(variable.StderrLengthOutput, stderr.Length);
 				var valueString = variable.ValueOutput;
 				var valuesVector = variable.ValuesOutput;
 				// Only the first numeric chunk of stdout is stored, parsed with the invariant
@@ -450,11 +450,10 @@ namespace Agilent.B1500.CommandInterface{
 			// gives three lines.
 			foreach(double[] values in vectors){
 				foreach(double datum in values){
-					double num = datum;
-					string str = num.ToString(CultureInfo.InvariantCulture);
+					string str = datum.ToString(CultureInfo.InvariantCulture);
 					if(format != null && format.Length > 0){
 						try{
-							str = Formatter.ToEngineeringFormatString(format, num);
+							str = Formatter.ToEngineeringFormatString(format, datum);
 						}
 						catch(SystemException){
 						}

@@ -56,9 +56,9 @@ namespace Agilent.B1500.CommandInterface
 
 		private string toValidDelimiters(string delimiters){
 			StringBuilder sb = new StringBuilder();
-			IList forbidden = (forbiddenDelimiters).ToCharArray();
+			IList forbidden = forbiddenDelimiters.ToCharArray();
 
-			foreach( char c in (delimiters).ToCharArray() )
+			foreach( char c in delimiters.ToCharArray() )
 				if( !forbidden.Contains(c) )
 					sb.Append( c );
 
