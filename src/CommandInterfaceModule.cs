@@ -185,7 +185,7 @@ namespace Agilent.B1500.CommandInterface{
 			return variableInfo.Copy();
 		}
 
-		/// <summary>Set he variables information</summary>
+		/// <summary>Set the variables information</summary>
 		/// <param name="variableInfo">The variables information</param>
 		private void setVariableInfo(VariableInfo variableInfo){
 			verifyInstance();
@@ -795,7 +795,7 @@ namespace Agilent.B1500.CommandInterface{
 		}
 
 		/// <summary>Get the names of supporting script objects as StringVariable</summary>
-		/// <returns>he names of supporting script objects as StringVariable</returns>
+		/// <returns>The names of supporting script objects as StringVariable</returns>
 		public string[] GetStringVariables(){
 			verifyInstance();
 			var pool = createScriptPool();

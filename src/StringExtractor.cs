@@ -34,7 +34,7 @@ namespace Agilent.B1500.CommandInterface
 		/// <para>Forbidden delimiters are '0123456789+-.Ee'</para>
 		/// <para>However valid delimiter means 'allowed delimiters - forbidden delimiters' </para>
 		/// </param>
-		/// <remarks> ex) StringTokenizer( "112,3, , 4",",")
+		/// <remarks> ex) StringExtractor( "112,3, , 4",",")
 		/// <para> delimiter := "\r\n" + ","  , interpretation as below: </para>
 		/// <para>  source split by delimiters := {"112", "3", ""(empty), "4"} </para>
 		/// </remarks>
